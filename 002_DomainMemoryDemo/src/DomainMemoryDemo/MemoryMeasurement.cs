@@ -1,0 +1,47 @@
+using System;
+
+namespace DomainMemoryDemo
+{
+    /// <summary>
+    /// Brackets a phase with forced collections so both readings count only live objects.
+    /// </summary>
+    class MemoryMeasurement
+    {
+        private bool started = false;
+        public MemoryMeasurement ()
+        {
+        }
+
+        private long endingMemory;
+        /// <summary>
+        /// Returns the reading taken by Start, whatever the field name suggests.
+        /// </summary>
+        public long StartingMemory { get { return endingMemory; } }
+
+        private long finalMemory;
+        public long EndingMemory { get { return finalMemory; } }
+
+        public long Collect ()
+        {
+            GC.Collect ();
+            return GC.GetTotalMemory (true);
+        }
+
+        public void Start ()
+        {
+            GC.Collect ();
+            endingMemory = GC.GetTotalMemory (true);
+            started = true;
+        }
+
+        public void Stop ()
+        {
+            // Calling Stop without a matching Start throws.
+            if (!started)
+                throw new Exception ("Memory management is not active");
+            GC.Collect ();
+            finalMemory = GC.GetTotalMemory (true);
+            started = false;
+        }
+    }
+}
