@@ -56,8 +56,8 @@ namespace DomainMemoryDemo
             cancelToken = cts.Token;
             // Setting MonitoringIsEnabled to true turns on per-domain accounting, which
             // MonitoringSurvivedMemorySize needs. Once on, it cannot be turned off for the
-            // process. The chained assignment also selects the local option.
-            RunInLocalButton.Checked = AppDomain.MonitoringIsEnabled = true;
+            // process. Enable returns true, which also selects the local option.
+            RunInLocalButton.Checked = AppDomainMonitoring.Enable ();
             StartStopButton.Text = StartText;
             StartStopButton.Focus ();
         }
@@ -233,7 +233,7 @@ namespace DomainMemoryDemo
             SendMsg ("Domain: " + storageDomain.ToString ());
 
             // Read after the list is created, so the baseline already includes the empty list.
-            startingDomainSurvivedMemorySize = storageDomain.MonitoringSurvivedMemorySize;
+            startingDomainSurvivedMemorySize = storageDomain.SurvivedMemorySize ();
             stopwatch.Stop ();
             SendMsg ("Elapsed time for Domain/object creation: " + stopwatch.Elapsed.ToString ());
 
@@ -527,9 +527,9 @@ namespace DomainMemoryDemo
             if (null != storageDomain)
                 {
                 SendMsg ("  Storage domain");
-                endingDomainSurvivedMemorySize = storageDomain.MonitoringSurvivedMemorySize;
+                endingDomainSurvivedMemorySize = storageDomain.SurvivedMemorySize ();
                 SendMsg (CurrentSize + NumericScaling.RightJustify (NumericScaling.DisplayScaledNames (endingDomainSurvivedMemorySize), 15));
-                temp = storageDomain.MonitoringSurvivedMemorySize;
+                temp = storageDomain.SurvivedMemorySize ();
                 delta = temp - startingDomainSurvivedMemorySize;
                 SendMsg (DeltaSize + NumericScaling.RightJustify (NumericScaling.DisplayScaledNames (delta), 15));
                 SendMsg (ProcessingTime + totalCPU.DomainCpuTime.ToString ());

@@ -595,8 +595,8 @@ namespace DomainMemoryDemo
             started = true;
             // The other domain is read first and the current domain last. This keeps the current
             // domain's own overhead out of the start reading.
-            if (null != appdomain) startingDomainProcessorTime = appdomain.MonitoringTotalProcessorTime;
-            startingLocalProcessorTime = AppDomain.CurrentDomain.MonitoringTotalProcessorTime;
+            if (null != appdomain) startingDomainProcessorTime = appdomain.TotalProcessorTime();
+            startingLocalProcessorTime = AppDomain.CurrentDomain.TotalProcessorTime();
         }
 
         /// <summary>
@@ -618,10 +618,10 @@ namespace DomainMemoryDemo
         {
             // Stop without a matching Start throws, unlike the list class, which never throws.
             if (!started) throw new Exception("Cpu timer is not active");
-            endingLocalProcessorTime = AppDomain.CurrentDomain.MonitoringTotalProcessorTime;
+            endingLocalProcessorTime = AppDomain.CurrentDomain.TotalProcessorTime();
             // The current domain was sampled first, in mirror order to Start, so the interval
             // brackets the tracked work.
-            if (null != appdomain) endingDomainProcessorTime = appdomain.MonitoringTotalProcessorTime;
+            if (null != appdomain) endingDomainProcessorTime = appdomain.TotalProcessorTime();
             // Calling Stop twice in a row throws on the second call.
             started = false;
         }
