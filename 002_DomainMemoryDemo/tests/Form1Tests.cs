@@ -55,6 +55,8 @@ public class Form1Tests
             AssertHas (form, "Task completed, elapsed time: ");
             AssertHas (form, "Local domain");
             AssertHas (form, "storedText element count: 999,995");
+            Assert.DoesNotContain (FormDriver.Lines (form), line => line.Contains ("Sort error"));
+            AssertHas (form, "Gen  " + GC.MaxGeneration + " collections: ");
             });
     }
 
@@ -68,6 +70,22 @@ public class Form1Tests
             AssertHas (form, "Running in default domain is False");
             AssertHas (form, "Storage domain");
             AssertHas (form, "Task completed, elapsed time: ");
+            });
+    }
+
+    [Fact]
+    public void StopEndsTheRunAndLeavesNoDomainBehind ()
+    {
+        FormDriver.Show<Form1> (form => {
+            Start (form, true, false, false);
+            FormDriver.Find<Button> (form, "StartStopButton").PerformClick ();
+            WaitForTheEnd (form);
+            AssertHas (form, "Task cancelled");
+            Assert.DoesNotContain (FormDriver.Lines (form), line => line.Contains ("time: -"));
+
+            int second = FormDriver.Lines (form).Count;
+            Run (form, false, false, false);
+            Assert.DoesNotContain (FormDriver.Lines (form).Skip (second), line => line.Contains ("Storage domain"));
             });
     }
 

@@ -392,7 +392,7 @@ namespace DomainMemoryDemo
                             // out-of-order pair is reported and checking stops.
                             string previousValue = storedText [0];
 
-                            for (int index = 1; index <= storedText.Count; index++)
+                            for (int index = 1; index < storedText.Count; index++)
                                 {
                                 if (cts.IsCancellationRequested)
                                     return;
@@ -445,41 +445,38 @@ namespace DomainMemoryDemo
                             }
                         }
                     }
-                totalCPU.Stop ();
-                elapsedTime.Stop ();
                 }
             finally
                 {
-                // Runs even when the task throws or returns early, so a final memory reading and
+                // Runs even when the task throws or returns early, so the final readings and
                 // stats are always shown.
                 memoryMeasurement.Stop ();
-                // On cancellation the list and the domain are left in place. Only a completed run
-                // releases them.
+                totalCPU.Stop ();
+                elapsedTime.Stop ();
+                // Stats must be shown before the list is disposed and the domain unloaded,
+                // since DisplayStats reads both.
                 if (cts.IsCancellationRequested)
                     DisplayStats ("Task cancelled", totalCPU, memoryMeasurement);
                 else
-                    {
-                    // Stats must be shown before the list is disposed and the domain unloaded,
-                    // since DisplayStats reads both.
                     DisplayStats ("Task completed, elapsed time: " + elapsedTime.Elapsed.ToString (), totalCPU, memoryMeasurement);
 
-                    if (null != storedText)
-                        {
-                        storedText.Dispose ();
-                        storedText = null;
-                        }
-
-                    if (null != storageDomain)
-                        {
-                        AppDomain.Unload (storageDomain);
-                        storageDomain = null;
-                        }
-
-                    SendMsg ("GC collections: " + NumericScaling.DisplayScaledNames (GC.GetTotalMemory (false)));
-                    for (int index = 0; index < GC.MaxGeneration; index++)
-                        SendMsg ("  Gen  " + index.ToString ("n0", CultureInfo.CurrentCulture) + " collections: "
-                            + GC.CollectionCount (index).ToString ("n0", CultureInfo.CurrentCulture));
+                // A cancelled run releases the list and the domain too.
+                if (null != storedText)
+                    {
+                    storedText.Dispose ();
+                    storedText = null;
                     }
+
+                if (null != storageDomain)
+                    {
+                    AppDomain.Unload (storageDomain);
+                    storageDomain = null;
+                    }
+
+                SendMsg ("GC collections: " + NumericScaling.DisplayScaledNames (GC.GetTotalMemory (false)));
+                for (int index = 0; index <= GC.MaxGeneration; index++)
+                    SendMsg ("  Gen  " + index.ToString ("n0", CultureInfo.CurrentCulture) + " collections: "
+                        + GC.CollectionCount (index).ToString ("n0", CultureInfo.CurrentCulture));
                 }
         }
 
