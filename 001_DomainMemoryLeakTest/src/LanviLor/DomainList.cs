@@ -102,8 +102,7 @@ namespace LanviLor
 
 		/// <summary>
 		/// Each member that uses this field resets it on entry, so it describes only the most
-		/// recent call; the indexer setter does not reset it and may leave an earlier error in
-		/// place.
+		/// recent call.
 		/// </summary>
 		private System.Exception lastException = null;
 
@@ -417,10 +416,9 @@ namespace LanviLor
 			} 
 			set 
 			{ 
+				lastException = null; 
 				try 
 				{ 					
-					// The setter never clears lastException, so a previous error is still reported
-					// after a successful set.
 					if (index < 0 || index > localStorage.Count - 1) 
 					{ 
 						lastException = new System.IndexOutOfRangeException(@"Index out of range");  

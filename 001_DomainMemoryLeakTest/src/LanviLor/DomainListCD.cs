@@ -385,6 +385,7 @@ namespace LanviLor {
 
             set
             {
+                lastException = null;
                 try
                 {
                     // An out-of-range index leaves the list unchanged and only records the error.

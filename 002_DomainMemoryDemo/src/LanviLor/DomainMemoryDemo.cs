@@ -384,8 +384,7 @@ namespace LanviLor
             }
             set
             {
-                // Unlike the getter, this path does not clear lastException first. A successful
-                // set therefore leaves any earlier error in place.
+                lastException = null;
                 try
                 {
                     if (index < 0 || index > (localStorage.Count - 1))
