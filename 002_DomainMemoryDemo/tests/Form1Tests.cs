@@ -91,35 +91,47 @@ public class Form1Tests
 
     /// <summary>
     /// Clicks Save text and answers the dialog from a timer, as a user would: types the file name
-    /// and clicks the button.
+    /// and clicks the button. A message box shown after it is closed with its button; the result
+    /// is that box's caption, or null if none was shown.
     /// </summary>
-    static void SaveText (Form1 form, string fileName, string button)
+    static string SaveText (Form1 form, string fileName, string button)
     {
+        string messageBoxCaption = null;
+        Form fileDialog = null;
         using (Timer timer = new Timer ())
             {
             timer.Interval = 200;
             timer.Tick += (sender, e) => {
-                Form dialog = Application.OpenForms.Cast<Form> ().ToList ().FirstOrDefault (open => open != form);
-                if (dialog == null)
+                Form shown = Application.OpenForms.Cast<Form> ().ToList ().LastOrDefault (open => open != form && open != fileDialog);
+                if (shown == null)
                     return;
-                timer.Stop ();
-                dialog.Controls.OfType<ComboBox> ().First (box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
-                dialog.Controls.OfType<Button> ().First (found => found.Text == button).PerformClick ();
+                if (fileDialog == null)
+                    {
+                    fileDialog = shown;
+                    shown.Controls.OfType<ComboBox> ().First (box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                    shown.Controls.OfType<Button> ().First (found => found.Text == button).PerformClick ();
+                    }
+                else
+                    {
+                    messageBoxCaption = shown.Text;
+                    shown.Controls.OfType<Button> ().First ().PerformClick ();
+                    }
                 };
             timer.Start ();
             FormDriver.Find<Button> (form, "SaveTextButton").PerformClick ();
             }
+        return messageBoxCaption;
     }
 
     [Fact]
-    public void SaveTextWritesTheListInUtf16AndCancelWritesNothing ()
+    public void SaveTextWritesTheListInUtf16CancelWritesNothingAndAFailureIsShown ()
     {
         FormDriver.Show<Form1> (form => {
             string path = Path.Combine (Path.GetTempPath (), Guid.NewGuid () + ".txt");
-            SaveText (form, path, "Cancel");
+            Assert.Null (SaveText (form, path, "Cancel"));
             Assert.False (File.Exists (path));
 
-            SaveText (form, path, "Save");
+            Assert.Null (SaveText (form, path, "Save"));
             try
                 {
                 Assert.Equal (new byte[] { 0xFF, 0xFE }, File.ReadAllBytes (path).Take (2));
@@ -129,6 +141,9 @@ public class Form1Tests
                 {
                 File.Delete (path);
                 }
+
+            string missing = Path.Combine (Path.GetTempPath (), Guid.NewGuid ().ToString (), "x.txt");
+            Assert.Equal ("DomainMemoryDemo", SaveText (form, missing, "Save"));
             });
     }
 }
