@@ -146,7 +146,7 @@ namespace DomainMemoryLeakTest {
                         // workTask holds the continuation, so waiting on it covers the work and
                         // the report; it runs even if the work faults.
                         workTask = Task.Factory.StartNew( 
-                            (object a) => {
+                            () => {
                                 DomainTask( NormalDisposeRadioButton.Checked, CreateDomainOnceCheckBox.Checked );
                               },
                               TaskCreationOptions.PreferFairness | TaskCreationOptions.LongRunning | TaskCreationOptions.AttachedToParent

@@ -197,7 +197,7 @@ namespace DomainMemoryDemo
             // faulted or was cancelled. The controls are therefore always restored.
             demoTask = Task.Factory.StartNew (
                 // first, run the task
-                (a) => RunDemoTask (TestTheObject.Checked, capacity, counterLimit),
+                () => RunDemoTask (TestTheObject.Checked, capacity, counterLimit),
                 TaskCreationOptions.PreferFairness | TaskCreationOptions.LongRunning | TaskCreationOptions.AttachedToParent
                 )
                 .ContinueWith(
@@ -247,7 +247,7 @@ namespace DomainMemoryDemo
 
             demoTask = Task.Factory.StartNew (
                 // first, run the task
-                (a) => RunDemoTask (TestTheObject.Checked, capacity, counterLimit),
+                () => RunDemoTask (TestTheObject.Checked, capacity, counterLimit),
                 TaskCreationOptions.PreferFairness | TaskCreationOptions.LongRunning | TaskCreationOptions.AttachedToParent
                 )
                 .ContinueWith(
