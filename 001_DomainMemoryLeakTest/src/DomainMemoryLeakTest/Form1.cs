@@ -246,6 +246,7 @@ namespace DomainMemoryLeakTest {
             proc.Refresh();
             Int64 maxVirtualSize = proc.PeakVirtualMemorySize64;
             Int64 maxWorkingSize = proc.PeakWorkingSet64;
+            proc.Dispose();
             SendMsg(String.Format("Peak virtual storage: {0}    Peak working set: {1}",
                     LanviLor.NumericScaling.DisplayScaledNames(maxVirtualSize),
                     LanviLor.NumericScaling.DisplayScaledNames(maxWorkingSize)));
