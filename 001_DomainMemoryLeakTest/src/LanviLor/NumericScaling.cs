@@ -29,7 +29,7 @@ namespace LanviLor  // this version compiles in .NET 4
             // Fallback text, returned unchanged when no unit in the loop matches.
             string strText = numberToConvert.ToString("N0", CultureInfo.CurrentCulture);
             string[] Names = new[] { "bytes", "KB", "MB", "GB", "TB", "PB", "EB" };
-            long Exp = 1024;
+            double Exp = 1024;
             double signum;
             int i;
             double d;
@@ -78,7 +78,7 @@ namespace LanviLor  // this version compiles in .NET 4
         {
             string strText = numberToConvert.ToString("N0", CultureInfo.CurrentCulture);
             string[] Names = new[] { "bytes", "KB", "MB", "GB", "TB", "PB", "EB" };
-            long Exp = 1024;
+            double Exp = 1024;
             double signum;
             int i;
             double d;

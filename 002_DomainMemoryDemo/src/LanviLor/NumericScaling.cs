@@ -20,7 +20,7 @@ namespace LanviLor
             // this will contain the result
             string result = numberToConvert.ToString ("N0", CultureInfo.CurrentCulture);
             string [] units = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB" };
-            long divisor = 1024;
+            double divisor = 1024;
             // 1=positive, -1=negative
             double algebraicDirection = (numberToConvert < 0) ? -1 : 1;
 
@@ -59,7 +59,7 @@ namespace LanviLor
         {
             string result = numberToConvert.ToString ("N0", CultureInfo.CurrentCulture);
             string [] units = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB" };
-            long divisor = 1024;
+            double divisor = 1024;
             double algebraicDirection = (numberToConvert < 0) ? -1 : 1;
 
             if (algebraicDirection < 0)
