@@ -45,7 +45,8 @@ namespace DomainMemoryDemo
                 }
             catch (NotImplementedException)
                 {
-                return Process.GetCurrentProcess ().TotalProcessorTime;
+                using (Process process = Process.GetCurrentProcess ())
+                    return process.TotalProcessorTime;
                 }
         }
     }
