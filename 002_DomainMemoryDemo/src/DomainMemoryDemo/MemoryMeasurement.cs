@@ -12,14 +12,14 @@ namespace DomainMemoryDemo
         {
         }
 
-        private long endingMemory;
+        private long startingMemory;
         /// <summary>
-        /// Returns the reading taken by Start, whatever the field name suggests.
+        /// Returns the reading taken by Start.
         /// </summary>
-        public long StartingMemory { get { return endingMemory; } }
+        public long StartingMemory { get { return startingMemory; } }
 
-        private long finalMemory;
-        public long EndingMemory { get { return finalMemory; } }
+        private long endingMemory;
+        public long EndingMemory { get { return endingMemory; } }
 
         public long Collect ()
         {
@@ -30,7 +30,7 @@ namespace DomainMemoryDemo
         public void Start ()
         {
             GC.Collect ();
-            endingMemory = GC.GetTotalMemory (true);
+            startingMemory = GC.GetTotalMemory (true);
             started = true;
         }
 
@@ -40,7 +40,7 @@ namespace DomainMemoryDemo
             if (!started)
                 throw new Exception ("Memory management is not active");
             GC.Collect ();
-            finalMemory = GC.GetTotalMemory (true);
+            endingMemory = GC.GetTotalMemory (true);
             started = false;
         }
     }
