@@ -289,7 +289,7 @@ namespace DomainMemoryDemo
 
             List<string> snapshot = null;
             int HalfWidth = BeforeTitle.Length;
-            Stopwatch backup = new Stopwatch ();
+            Stopwatch stopwatch = new Stopwatch ();
             CpuTiming totalCPU = new CpuTiming (storageDomain);
             CpuTiming timing = new CpuTiming (storageDomain);
             MemoryMeasurement memoryMeasurement = new MemoryMeasurement ();
@@ -304,7 +304,7 @@ namespace DomainMemoryDemo
             totalCPU.Start ();
             try
                 {
-                backup.Start ();
+                stopwatch.Start ();
                 timing.Start ();
 
                 // reset any pre-allocate capacity here
@@ -338,9 +338,9 @@ namespace DomainMemoryDemo
                         + "Error occured in demo task at entry #"
                         + counter.ToString ("n0", CultureInfo.CurrentCulture));
                     }
-                backup.Stop ();
+                stopwatch.Stop ();
                 timing.Stop ();
-                SendMsg (String.Format ("{0}{1}" + Environment.NewLine + "{2}{3}", TimeTitle, backup.Elapsed.ToString (),
+                SendMsg (String.Format ("{0}{1}" + Environment.NewLine + "{2}{3}", TimeTitle, stopwatch.Elapsed.ToString (),
                     LocalCpuTimeTitle, timing.LocalCpuTime.ToString ()));
                 if (null != storageDomain)
                     SendMsg (String.Format ("{0}{1}", DomainCpuTimeTitle, timing.DomainCpuTime.ToString ()));
@@ -360,17 +360,17 @@ namespace DomainMemoryDemo
 
                     SendMsg ("Sort the ListArray of " + storedText.Count.ToString ("n0", CultureInfo.CurrentCulture) + " entries");
                     CpuTiming sortTimming = new CpuTiming (storageDomain);
-                    backup.Reset ();
-                    backup.Start ();
+                    stopwatch.Reset ();
+                    stopwatch.Start ();
                     sortTimming.Start ();
                     if (!storedText.Sort ())
                         SendMsg (storedText.LastException.Message);
                     sortTimming.Stop ();
-                    backup.Stop ();
+                    stopwatch.Stop ();
                     if (cts.IsCancellationRequested)
                         return;
 
-                    SendMsg (String.Format ("{0}{1}" + Environment.NewLine + "{2}{3}", SortTimeTitle, backup.Elapsed.ToString (),
+                    SendMsg (String.Format ("{0}{1}" + Environment.NewLine + "{2}{3}", SortTimeTitle, stopwatch.Elapsed.ToString (),
                         SortLocalCpuTimeTitle, sortTimming.LocalCpuTime.ToString ()));
                     if (null != storageDomain)
                         SendMsg (SortDomainCpuTitle + sortTimming.DomainCpuTime.ToString ());
@@ -380,8 +380,8 @@ namespace DomainMemoryDemo
                         Show20 ("After sort ");
 
                         SendMsg ("Validating sorted data");
-                        backup.Reset ();
-                        backup.Start ();
+                        stopwatch.Reset ();
+                        stopwatch.Start ();
                         if (storedText.Count <= 0)
                             {
                             SendMsg ("Validation of sort data will skipped; no data to validate");
@@ -408,8 +408,8 @@ namespace DomainMemoryDemo
                                     }
                                 previousValue = currentValue;
                                 }
-                            backup.Stop ();
-                            SendMsg ("Validating sorted data elapsed time: " + backup.Elapsed.ToString ());
+                            stopwatch.Stop ();
+                            SendMsg ("Validating sorted data elapsed time: " + stopwatch.Elapsed.ToString ());
 
                             // display the first twenty
                             SendMsg ("Ranged data display" + Environment.NewLine + BeforeTitle + AfterTitle);
