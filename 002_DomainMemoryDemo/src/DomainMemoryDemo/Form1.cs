@@ -188,7 +188,6 @@ namespace DomainMemoryDemo
                 capacity = counterLimit;
 
             SendMsg ("Demo running in local domain");
-            var memoryMeasurement = new MemoryMeasurement ();
 
             // A cancelled source cannot be reset, so each run gets a new one.
             cts = new CancellationTokenSource ();
