@@ -168,12 +168,12 @@ namespace LanviLor {
             // The count before the add is also the index the new element receives. For example, a
             // list of 3 items returns 3. If the count does not grow, the result becomes -1.
             int C = localStorage.Count;
-            int result = C;
+            int newCount = C;
             try
             {
                 localStorage.Add(element);
-                result = localStorage.Count;
-                if (result == C)
+                newCount = localStorage.Count;
+                if (newCount == C)
                 {
                     C = -1;
                 }
